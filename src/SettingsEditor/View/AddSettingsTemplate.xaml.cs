@@ -181,7 +181,7 @@ namespace SettingsEditor.View
                         MessageBox.Show(SettingsEditor.Properties.Resources._dialogErrDeserializeContent, SettingsEditor.Properties.Resources._dialogErrDeserializeTitle);
                     }
                 }
-                catch (JsonReaderException)
+                catch (JsonException)
                 {
                     MessageBox.Show(SettingsEditor.Properties.Resources._dialogErrJsonContent, SettingsEditor.Properties.Resources._dialogErrJsonTitle);
                 }
@@ -199,7 +199,14 @@ namespace SettingsEditor.View
 
         private void AskAgain_Checked(object sender, RoutedEventArgs e)
         {
-            viewModel.IsChanged = true;
+            // The box shows the inverse of IsDontAskAgain one way; only a click that differs from
+            // it is the user's change, not the binding showing a loaded template.
+            bool isDontAskAgain = !((CheckBox)sender).IsChecked.GetValueOrDefault();
+            if (viewModel.IsDontAskAgain != isDontAskAgain)
+            {
+                viewModel.IsDontAskAgain = isDontAskAgain;
+                viewModel.IsChanged = true;
+            }
         }
 
         private void btn_Download_Click(object sender, RoutedEventArgs e)

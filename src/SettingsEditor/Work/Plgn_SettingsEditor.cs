@@ -114,7 +114,7 @@ namespace SettingsEditor.Work
                     PluginBase._Connector?.AddErrorToDebugPane("settingseditor - " + Properties.Resources._dialogErrDeserializeContent);
                 }
             }
-            catch (JsonReaderException)
+            catch (JsonException)
             {
                 PluginBase._Connector?.AddErrorToDebugPane("settingseditor - " + Properties.Resources._dialogErrJsonTitle);
             }
