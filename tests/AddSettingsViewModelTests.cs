@@ -24,5 +24,22 @@ namespace SettingsEditor.Tests
             Assert.Equal("City", Assert.Single(reloaded.Items).PropertyName);
             Assert.True(reloaded.IsDontAskAgain);
         }
+
+        [Fact]
+        public void EditsSurviveRemovingAnotherGroup()
+        {
+            Plgn_SettingsEditor.add_setting_from_json("{\"Name\":\"Kept\"}");
+            Plgn_SettingsEditor.add_setting_from_json("{\"Name\":\"Removed\"}");
+            var viewModel = new AddSettingsViewModel(Plgn_SettingsEditor.SettingsPath);
+            viewModel.SelectedIndex = 0;
+            viewModel.RemoveItem("Removed");
+            viewModel.Items.Add(new SettingsItem { Id = 1, PropertyName = "City" });
+            viewModel.SaveSettings();
+
+            var reloaded = new AddSettingsViewModel(Plgn_SettingsEditor.SettingsPath);
+            Assert.Equal(new[] { "Kept" }, reloaded.SettingsNames);
+            reloaded.SelectedIndex = 0;
+            Assert.Equal("City", Assert.Single(reloaded.Items).PropertyName);
+        }
     }
 }

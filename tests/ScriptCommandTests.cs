@@ -71,11 +71,13 @@ namespace SettingsEditor.Tests
         public void SetSettingsWithoutAnswersToGive()
         {
             Run("add_setting_from_json", "json", "{\"Name\":\"Empty\"}");
+            Run("add_setting_from_json", "json", "{\"Name\":\"NoItems\",\"Items\":null}");
             Run("add_setting_from_json", "json", "{\"Name\":\"Ask\",\"Items\":[{\"Id\":1,\"PropertyName\":\"City\"}]}");
 
             Assert.Equal("{\"IsSettingsInput\":false}", Run("set_settings", "settings_name", "Unknown"));
             Assert.Equal("{\"IsSettingsInput\":false}", Run("set_settings", "settings_name", "Empty"));
-            Assert.Equal(2, connector.Errors.Count);
+            Assert.Equal("{\"IsSettingsInput\":false}", Run("set_settings", "settings_name", "NoItems"));
+            Assert.Equal(3, connector.Errors.Count);
             // The dialog needs the host's main form; without one nothing is asked.
             Assert.Equal("", Run("set_settings", "settings_name", "Ask"));
         }

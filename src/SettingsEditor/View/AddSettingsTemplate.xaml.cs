@@ -185,6 +185,10 @@ namespace SettingsEditor.View
                 {
                     MessageBox.Show(SettingsEditor.Properties.Resources._dialogErrJsonContent, SettingsEditor.Properties.Resources._dialogErrJsonTitle);
                 }
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                {
+                    MessageBox.Show(ex.Message, SettingsEditor.Properties.Resources._dialogErrDeserializeTitle);
+                }
             }
         }
 

@@ -160,8 +160,8 @@ namespace SettingsEditor.ViewModel
         {
             IsChanged = true;
             ItemsChanged?.Invoke(this, null);
-            // Only additions with no removed items subscribe the new items.
-            if (args.OldItems == null && args.NewItems != null)
+            // Additions and replacements subscribe the new items; a Move keeps their handler.
+            if (args.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move && args.NewItems != null)
             {
                 foreach (var i in args.NewItems)
                 {
@@ -207,6 +207,8 @@ namespace SettingsEditor.ViewModel
                 settings.Remove(item);
                 SaveSettings();
                 LoadSettings();
+                // The selected group is taken from the reloaded list, which later saves write.
+                selectedSetting = settings.FirstOrDefault(s => s.Name == selectedSetting?.Name);
                 settingsNames.Remove(name);
             }
         }

@@ -103,11 +103,11 @@ namespace SettingsEditor.Work
                         settings.Remove(updatedSetting);
                     }
                     settings.Add(setting);
-                    // Nothing is written when the settings file does not yet exist, yet true is
-                    // still returned.
+                    // Nothing is written when the settings file does not yet exist, and then false
+                    // is returned.
                     SaveSettings(settings);
 
-                    return true;
+                    return File.Exists(SettingsPath);
                 }
                 else
                 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace SettingsEditor.Work
 {
@@ -8,6 +9,10 @@ namespace SettingsEditor.Work
     public class Settings
     {
         public string Name { get; set; } = string.Empty;
+        /// <summary>
+        /// A null in the JSON keeps the empty list, so a template always has a list of items.
+        /// </summary>
+        [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public List<SettingsItem> Items { get; set; } = new List<SettingsItem>();
 
         public bool IsDontAskAgain { get; set; } = false;

@@ -106,6 +106,10 @@ namespace SettingsEditor.Work
 			set
 			{
 				settingsOptions = value;
+				if (settingsOptions != null)
+				{
+					settingsOptions.PropertyChanged += (sender, args) => NotifyPropertyChanged($"SettingsOptions.{args.PropertyName}");
+				}
 				NotifyPropertyChanged("SettingsOptions");
 			}
 		}

@@ -22,9 +22,9 @@ namespace SettingsEditor.Work
 			{
 				NotifyPropertyChanged("ItemsSource");
 
-				// Only changes without OldItems, such as Add or Insert, attach the per-item
+				// Add, Insert and Replace attach the per-item handler; a Move keeps the item's
 				// handler.
-				if (args.OldItems == null && args.NewItems != null)
+				if (args.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move && args.NewItems != null)
 				{
 					foreach (var item in args.NewItems)
 					{
