@@ -8,8 +8,6 @@ using System.Drawing;
 using forms = System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using SettingsEditor.View;
-using sw3 = System.Windows;
-using msfl = System.IO;
 using System.IO;
 using SettingsEditor.Work;
 using Newtonsoft.Json;
@@ -140,7 +138,7 @@ namespace SettingsEditor.Work
             {
                 // All scripts and plugin instances share this one file under the plugin install
                 // folder.
-                return msfl::Path.Combine(XHEPluginsCommon.Installation.PluginInstall.FullPluginsPath, "Plgn_SETTINGSEDITOR_Object", "Resources", "settingsEditor.json");
+                return Path.Combine(XHEPluginsCommon.Installation.PluginInstall.FullPluginsPath, "Plgn_SETTINGSEDITOR_Object", "Resources", "settingsEditor.json");
             }
         }
 
