@@ -50,7 +50,7 @@ namespace SettingsEditor.View
                 // A field counts as empty when its value is null or is an empty List<string>. An
                 // empty string passes this check.
                 if ((_result.TryGetValue(item.Key, out value) && value == null) ||
-                     value is List<string> && !(value as List<string>).Any())
+                     value is List<string> list && !list.Any())
                 {
                     isValid = false;
                     invalidItemList.Add($"{placeHolderText} ({item.Key})");

@@ -146,7 +146,7 @@ namespace SettingsEditor.Work
         {
             // The dialog has to be created on the main form's UI thread, so Invoke marshals the
             // call and blocks until the dialog closes.
-            if ((PluginBase._Connector?.GetMainForm() as forms::Form) is forms::Form mainform)
+            if (PluginBase._Connector?.GetMainForm() is forms::Form mainform)
             {
                 return (string)mainform.Invoke(new Func<string>(() =>
                 {

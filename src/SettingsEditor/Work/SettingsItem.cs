@@ -169,14 +169,13 @@ namespace SettingsEditor.Work
 				}
 			}
 
-			double numTmp;
 			if (SettingsControl == SettingsControl.NumberBox)
 			{
 				// A null default passes. Otherwise its string form must parse as a double under
 				// the current culture, so "1.5" can fail where the comma is the decimal separator.
 				if (SettingsOptions != null && SettingsOptions.DefaultValue != null)
 				{
-					if (!double.TryParse(SettingsOptions.DefaultValue.ToString(), out numTmp))
+					if (!double.TryParse(SettingsOptions.DefaultValue.ToString(), out _))
 					{
 						message = $"Некорректное число. PropertyName = {PropertyName}";
 						return false;
