@@ -233,10 +233,10 @@ namespace SettingsEditor.Work
                             {
                                 // Clearing the selection gives null, which is ignored, so the last
                                 // value stays in the dictionary.
-                                var Item = (ComboBoxItem)sender.SelectedItem;
+                                var comboBoxItem = (ComboBoxItem)sender.SelectedItem;
 
-                                if (Item != null)
-                                    dictionary[item.PropertyName] = Item.Content.ToString();
+                                if (comboBoxItem != null)
+                                    dictionary[item.PropertyName] = comboBoxItem.Content.ToString();
                             }
                         };
 
@@ -246,7 +246,7 @@ namespace SettingsEditor.Work
                     case SettingsControl.RadioButton:
                         SetSelectionChanged(item.PropertyName, item.SettingsOptions);
 
-                        var parenPanel = new StackPanel();
+                        var parentPanel = new StackPanel();
 
                         if (item.SettingsOptions != null)
                         {
@@ -270,11 +270,11 @@ namespace SettingsEditor.Work
                                         dictionary[item.PropertyName] = option.Text;
                                 };
 
-                                parenPanel.Children.Add(rButton);
+                                parentPanel.Children.Add(rButton);
                             }
                         }
 
-                        panel.Children.Add(parenPanel);
+                        panel.Children.Add(parentPanel);
 
                         break;
                     default:
